@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseNoCashPanelButton : MonoBehaviour
+{
+    private void OnPress(bool isDown)
+    {
+        if (isDown) {
+            SingletonBehaviour<PanelSwitcher>.instance.noCashPanel.SetActive(false);
+        }
+    }
+}

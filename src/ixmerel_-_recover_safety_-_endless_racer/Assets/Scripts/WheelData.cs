@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WheelData {
+
+    public Transform position;
+
+    public int lastSkidmark = -1;
+
+}
