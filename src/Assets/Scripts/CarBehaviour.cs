@@ -463,6 +463,12 @@ public class CarBehaviour : MonoBehaviour
 
     private void OnTriggerEnter(Collider collision)
     {
+        if (collision.tag == "Coin") {
+            GameManager.instance.coins++;
+            SoundManager.instance.CoinPickUp();
+            BonusManager.instance.bonusPowerCharge += .05f;
+            Destroy(collision.gameObject);
+        }
     }
 
     private void OnTriggerStay(Collider collision)

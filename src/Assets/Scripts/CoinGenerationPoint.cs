@@ -2,8 +2,11 @@ using UnityEngine;
 
 public class CoinGenerationPoint : MonoBehaviour
 {
+    public GameObject coin;
+
     void Start()
     {
+        ((GameObject)Instantiate(coin, transform.position, transform.rotation)).transform.parent = transform;
     }
 
     void Update()

@@ -10,7 +10,8 @@ public class TurretBehaviour : MonoBehaviour {
 
 	void Shoot()
 	{
-
+		Vector3 target = SingletonBehaviour<GameManager>.instance.playerCarBehaviour.transform.position;
+		Instantiate (rocket, transform.position, Quaternion.LookRotation (transform.position - target, Vector3.up));
 	}
 	bool shotfired;
 	void FixedUpdate()
