@@ -233,7 +233,7 @@ public static class Scenes
 		CoinPoint(traffic, 20, 10);
 		At(Box("pillar", pillars.transform, new Vector3(0.4f, 3f, 0.4f), "Pillar"), StraightEndlessGenerator.TrackX(30), 0, 5);
 		var turret = Add<TurretBehaviour>("turret", pillars.transform);
-		At(turret.gameObject, StraightEndlessGenerator.TrackX(20), 0, 15);
+		At(turret.gameObject, StraightEndlessGenerator.TrackX(14), 0, 15);
 		turret.rocket = Rocket(true).gameObject;
 		Generator("first", true, road, traffic, pillars);
 		Generator("second", false, traffic, pillars, road);
