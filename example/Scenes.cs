@@ -5,11 +5,12 @@ using UnityEngine;
 
 public static class Scenes
 {
-	static readonly Material bendSpec = new Material(new Shader { name = "Custom/bend spec" });
-	static readonly Material curved = new Material(new Shader { name = "Custom/Curved lightmapped" });
+	static Material[] bendMaterials;
 
 	public static void Register()
 	{
+		// The curved materials are assets, made once, that the curvature managers find
+		bendMaterials = bendMaterials ?? new[] { new Material(new Shader { name = "Custom/bend spec" }), new Material(new Shader { name = "Custom/Curved lightmapped" }) };
 		Engine.AddScene("main menu", 0, MainMenu);
 		Engine.AddScene("lelevel", 1, Level);
 	}
@@ -80,7 +81,7 @@ public static class Scenes
 		panelMenu.wheelOff = Obj("wheel off", menu);
 		panelMenu.soundOn = Label("sound mark", menu, "sound: on").gameObject;
 		Button<UIButton>("play", menu).onClick = () => PanelSwitcher.instance.ShowPanel("start");
-		Button<BuyPowerupsButton>("powerups", menu);
+		Button<BuyPowerupsButton>("power-ups", menu);
 		Button<DrivingModeButtons>("accelerometer", menu).drivingMode = DrivingModeButtons.DrivingMode.accel;
 		Button<DrivingModeButtons>("touch buttons", menu).drivingMode = DrivingModeButtons.DrivingMode.touch;
 		Button<DrivingModeButtons>("wheel", menu).drivingMode = DrivingModeButtons.DrivingMode.wheel;
