@@ -282,6 +282,7 @@ public static class Scenes
 
 		Add<CurvatureManager>("CurvatureManager").Parameters = new CurvatureManager.CurveParameters();
 		var anchor = Add<GUIPositionController>("HUD anchor");
+		anchor.transform.localRotation = Quaternion.Euler(0, 180, 0); // facing the camera, as the edit-mode controller leaves it
 		Add<HudElementController>("score corner", anchor.transform).IsScreenAligned = true;
 	}
 

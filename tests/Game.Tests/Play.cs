@@ -42,11 +42,11 @@ static class Play
 			Assert.True(Player.Press(name), name + " can't be pressed");
 	}
 
-	// An obstacle of the road (or a new one of the prefab's kind) put where the car will meet it.
-	public static GameObject Place(string name, Vector3 offset)
+	// An obstacle of the road put by the car: at the offset, or by default where the car's next step meets it head-on.
+	public static GameObject Place(string tag, Vector3? offset = null)
 	{
-		var obstacle = Engine.Scene.First(g => g.name == name && g.activeInHierarchy);
-		obstacle.transform.position = Car.transform.position + offset;
+		var obstacle = Engine.Scene.First(g => g.tag == tag && g.activeInHierarchy && g.GetComponent<Collider>() != null);
+		obstacle.transform.position = Car.transform.position + (offset ?? new Vector3(0, 0, (1 + obstacle.GetComponent<Collider>().size.z) / 2 + 0.35f));
 		return obstacle;
 	}
 

@@ -21,7 +21,7 @@ public class PlayerInput : SingletonBehaviour<PlayerInput>
 		if (steering == 0)
 			direction = Input.acceleration.x;
 		else if (steering == 2)
-			direction = TouchSteering.instance.steerValue;
+			direction = -TouchSteering.instance.steerValue; // the wheel's angle grows counterclockwise
 
 		if (Mathf.Abs (direction) > deadZone)
 			GameManager.instance.playerCarBehaviour.ChangeTrack ((int)Mathf.Sign (direction));
