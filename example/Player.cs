@@ -36,6 +36,7 @@ public static class Player
 			go.SendMessage("OnPress", false);
 			go.SendMessage("OnClick", null);
 		}
+		Frame();
 		return true;
 	}
 

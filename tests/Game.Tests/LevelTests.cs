@@ -254,6 +254,9 @@ public class LevelTests
 		Assert.True(game.coins > 0);
 		Assert.False(SoundManager.instance.coin.isPlaying || SoundManager.instance.hitSounds[0].isPlaying);
 		Assert.All(HUD.instance.uiPlaySounds, s => Assert.Equal(0, s.volume));
+		GameManager.gameEnded = true;
+		Player.Load("main menu");
+		Assert.All(Engine.Scene.Select(g => g.GetComponent<UIPlaySound>()).Where(s => s != null && s.transform.root.name == "UI Root"), s => Assert.Equal(0, s.volume));
 	}
 
 	[Fact]
