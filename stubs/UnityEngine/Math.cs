@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types (Vector2/3/4, Quaternion, Mathf, Random, Color, Bounds, Matrix4x4): only the members the game calls.
+// Stand-in for Unity's math types (Vector2/3/4, Quaternion, Mathf, Random, Color, Bounds, Matrix4x4): only the members the game and the start call.
 using System;
 using N = System.Numerics;
 namespace UnityEngine
@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
 		public static implicit operator Vector3(Vector2 v) => new(v.x, v.y);
 		public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
-		public override string ToString() => $"({x:F1}, {y:F1})";
 	}
 	public struct Vector3
 	{
@@ -42,7 +41,6 @@ namespace UnityEngine
 		public Vector3 normalized { get { float m = magnitude; return m < 1e-5f ? default : this / m; } }
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => Of(N.Vector3.Cross(a.V, b.V));
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Angle(Vector3 a, Vector3 b)
 		{
 			float d = MathF.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
@@ -58,7 +56,6 @@ namespace UnityEngine
 			if (s < 1e-4f) return Lerp(a, b, t);
 			return (a / la * MathF.Sin((1 - t) * th) + b / lb * MathF.Sin(t * th)) / s * (la + (lb - la) * t);
 		}
-		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 	}
 	public struct Vector4
 	{
@@ -120,8 +117,6 @@ namespace UnityEngine
 		public const float PI = MathF.PI, Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
 		public static float Abs(float f) => MathF.Abs(f);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
-		public static float Sqrt(float f) => MathF.Sqrt(f);
-		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Clamp(float v, float lo, float hi) => v < lo ? lo : v > hi ? hi : v;
@@ -148,7 +143,6 @@ namespace UnityEngine
 	{
 		static readonly System.Random R = new();
 		public static float Range(float min, float max) => min + (float)R.NextDouble() * (max - min);
-		public static int Range(int min, int max) => max > min ? R.Next(min, max) : min;
 		public static Vector3 insideUnitSphere
 		{
 			get
@@ -169,9 +163,6 @@ namespace UnityEngine
 	{
 		public Vector3 center, size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents => size * 0.5f;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
 	}
 	public struct Matrix4x4
 	{
