@@ -288,8 +288,9 @@ public static class Scenes
 
 	static UIButton HudButton(string name, Transform parent, HUDButtons.Action action)
 	{
-		Button<HUDButtons>(name, parent).action = action;
-		return parent.FindChild(name).GetComponent<UIButton>();
+		var button = Button<HUDButtons>(name, parent);
+		button.action = action;
+		return button.GetComponent<UIButton>();
 	}
 
 	static RocketBehaviour Rocket(bool hostile)
