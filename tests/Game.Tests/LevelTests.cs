@@ -174,14 +174,19 @@ public class LevelTests
 	[Fact]
 	public void ReviveWithALifeBringsTheCarBackAndWithoutOneTheRunEnds()
 	{
-		var game = Level(car: 1, prefs: () => PlayerPrefs.SetInt("li", 1));
-		Die(game);
-		Press("revive");
-		Assert.Equal(0.6f, game.playerHP, 3);
-		Assert.False(game.pause || Shown("revive offer"));
+		var game = Level(car: 1, prefs: () => PlayerPrefs.SetInt("li", 2));
+		foreach (var tag in new[] { "Obstacle", "Pillar" }) {
+			Die(game, tag);
+			Press("revive");
+			float z = Z;
+			Player.Wait(0.5f);
+			Assert.Equal(0.6f, game.playerHP, 3);
+			Assert.False(game.pause || Shown("revive offer"));
+			Assert.True(Z > z + 1);
+		}
 		Assert.Equal(0, PlayerPrefs.GetInt("li"));
 
-		Die(game, "Pillar");
+		Die(game);
 		Player.Wait(0.2f);
 		Assert.False(Player.Press("revive"));
 		Player.Wait(5);

@@ -91,6 +91,9 @@ public class GameManager : SingletonBehaviour<GameManager>
 		playerHP = FullHP ();
 		HUD.instance.reviveButton.SetActive (false);
 		MobBehaviour.NukeMobs ();
+		foreach (Collider pillar in FindObjectsOfType (typeof(Collider)))
+			if (pillar.tag == "Pillar" && (pillar.transform.position - playerCarBehaviour.transform.position).magnitude < 2f)
+				Destroy (pillar.gameObject);
 		pause = false;
 	}
 
