@@ -1,5 +1,5 @@
 // Stand-in for the Vungle video ads plug-in (VungleAndroid, VungleAndroidManager). No ad service is reached:
-// after init a video is always available, and playing it reports start, a full view and end.
+// after init a video is always available, and playing it reports start, a full view (seconds watched, 100 percent viewed) and end.
 using System;
 using UnityEngine;
 
@@ -12,7 +12,7 @@ public static class VungleAndroidManager
 	internal static void Played(double seconds)
 	{
 		onAdStartEvent?.Invoke();
-		onVideoViewEvent?.Invoke(seconds, seconds);
+		onVideoViewEvent?.Invoke(seconds, 100);
 		onAdEndEvent?.Invoke();
 	}
 }

@@ -66,11 +66,12 @@ public class LevelTests
 	{
 		Level(steering: 1);
 		Player.Hold("left");
+		Press("shoot");
 		Player.Wait(0.1f);
 		Player.Release("left");
 		int track = Car.currentTrack;
 		Player.Wait(0.1f);
-		Assert.InRange(track, 10, 18);
+		Assert.InRange(track, 10, 14);
 		Assert.Equal(track, Car.currentTrack);
 
 		Level(steering: 0);

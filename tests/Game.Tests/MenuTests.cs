@@ -31,7 +31,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_DrivingModeButtonsSaveTheModeAndTheThirdClearsProgress()
+	public void M2_DrivingModeButtonsSaveAndLightTheMode()
 	{
 		Menu();
 		Press("accelerometer");
@@ -45,7 +45,9 @@ public class MenuTests
 		Assert.False(Shown("accelerometer mark") || Shown("sound mark"));
 		PlayerPrefs.SetInt("tg", 900);
 		Press("wheel");
-		Assert.Equal(0, Coins);
+		Assert.Equal((2, 900), (PlayerPrefs.GetInt("steering"), Coins));
+		Assert.True(Shown("wheel mark"));
+		Assert.False(Shown("touch buttons mark"));
 	}
 
 	[Fact]
@@ -172,10 +174,16 @@ public class MenuTests
 	public void M7_FreeCoinVideoPaysAndUsedButtonsAreDisabled()
 	{
 		Menu();
+		Player.Load("main menu");
 		Press("play", "get free coins");
 		Assert.True(Enabled("video") && Enabled("facebook"));
+		VungleController.instance.amount = 400;
+		int atStart = -1;
+		Action start = () => atStart = Coins;
+		VungleAndroidManager.onAdStartEvent += start;
 		Press("video");
-		Assert.Equal(500, Coins);
+		VungleAndroidManager.onAdStartEvent -= start;
+		Assert.Equal((0, 400), (atStart, Coins));
 		Assert.Contains("video ad of zone " + PluginsConfig.adColonyCarZoneId + " played", Logged(() => Press("facebook")));
 		Press("home", "play", "get free coins");
 		Assert.False(Enabled("video") || Enabled("facebook"));

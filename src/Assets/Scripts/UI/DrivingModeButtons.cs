@@ -15,7 +15,7 @@ public class DrivingModeButtons : MonoBehaviour
 			else if (drivingMode == DrivingMode.touch)
 				PlayerPrefs.SetInt ("steering", 1);
 			else
-				PlayerPrefs.DeleteAll ();
+				PlayerPrefs.SetInt ("steering", 2);
 
 			PanelMenu.instance.UpdateButtons ();
 

@@ -60,7 +60,7 @@ public class HUDButtons : MonoBehaviour
 				PlayerInput.instance.buttonDirection = 1;
 				
 			}
-		} else {
+		} else if (action == Action.left || action == Action.right) {
 			PlayerInput.instance.buttonDirection = 0;
 		}
 	}

@@ -29,8 +29,6 @@ public class VungleController : SingletonBehaviour<VungleController> {
         {
             Debug.Log("Showin Vungle AD");
 
-            PlayerPrefs.SetInt("tg", PlayerPrefs.GetInt("tg", 0) + 500);
-
             VungleAndroid.playAd(false, string.Empty);
 
         }
@@ -47,5 +45,12 @@ public class VungleController : SingletonBehaviour<VungleController> {
 
     void OnVungleViewEvent( double block, double percentViewed)
     {
+        if (percentViewed >= 100)
+            PlayerPrefs.SetInt("tg", PlayerPrefs.GetInt("tg", 0) + amount);
+    }
+
+    void OnDestroy()
+    {
+        VungleAndroidManager.onVideoViewEvent -= OnVungleViewEvent;
     }
 }
