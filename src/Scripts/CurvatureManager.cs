@@ -83,9 +83,9 @@ public class CurvatureManager : MonoBehaviour
 
             if (nextHorizontalCurve != offset.x)
             {
-                float patstep = Time.deltaTime * (Parameters.ChangeCurveSpeed);
+                float step = Time.deltaTime * (Parameters.ChangeCurveSpeed);
 
-                offset.x = Mathf.Lerp(offset.x, offset.x + horizontalStartPosition, patstep);
+                offset.x = Mathf.Lerp(offset.x, offset.x + horizontalStartPosition, step);
 
                 if (horizontalStartPosition == (-1.0f))
                 {

@@ -12,7 +12,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 	public bool sound;
 	float lastCollectedCoin;
 
-	float coinPicz=1;
+	float coinPitch=1;
 
 	void Start()
 	{
@@ -29,12 +29,12 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 	{
 		if(sound){
 			if (lastCollectedCoin + 0.2f > Time.time) {
-				coinPicz += 0.01f;
+				coinPitch += 0.01f;
 			}else
-				coinPicz=Random.Range(.95f, .99f);
+				coinPitch=Random.Range(.95f, .99f);
 
 			lastCollectedCoin = Time.time;
-			coin.pitch = coinPicz;
+			coin.pitch = coinPitch;
 			coin.Play ();
 		}
 	}

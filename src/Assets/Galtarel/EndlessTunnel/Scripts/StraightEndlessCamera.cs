@@ -15,7 +15,7 @@ public class StraightEndlessCamera : SingletonBehaviour<StraightEndlessCamera>
 	float shake_decay;
 	float shake_intensity;
 	float cameraSpeed;
-	float blabla=1;
+	float rotationFactor=1;
 
 	Transform _transform;
 
@@ -57,7 +57,7 @@ public class StraightEndlessCamera : SingletonBehaviour<StraightEndlessCamera>
 		
 		Time.timeScale = 1f;
 		speed = 3f;
-		blabla = 4;
+		rotationFactor = 4;
 		while (lookAbove != startLookAbove || height!=startHeight) {
 			if (lookAbove >= startLookAbove)
 				lookAbove = startLookAbove;
@@ -70,7 +70,7 @@ public class StraightEndlessCamera : SingletonBehaviour<StraightEndlessCamera>
 			
 			yield return new WaitForFixedUpdate ();
 		}
-		blabla = 1;
+		rotationFactor = 1;
 		speed = startSpeed;
 		
 		Debug.Log("STOPPED MOTHAFUCKING COROUTINE");
@@ -110,8 +110,8 @@ public class StraightEndlessCamera : SingletonBehaviour<StraightEndlessCamera>
 				Vector3.right*_transform.position.x);
 		
 		Vector3 rot = _transform.rotation.eulerAngles;
-		rot.z = -cameraSpeed* 0.5f * blabla;
-		rot.y = cameraSpeed*0.75f * blabla;
+		rot.z = -cameraSpeed* 0.5f * rotationFactor;
+		rot.y = cameraSpeed*0.75f * rotationFactor;
 		_transform.rotation = Quaternion.Euler(rot);
 	}
 	
