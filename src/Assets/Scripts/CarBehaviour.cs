@@ -477,7 +477,7 @@ public class CarBehaviour : MonoBehaviour
 
 	public void Shoot() {
         if (lastShotFired < Time.time - .5f) {
-            GameObject go = (GameObject)Instantiate(rocket, transform.position + (Vector3.forward * .5f) + (Vector3.up * .2f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+            GameObject go = Instantiate(rocket, transform.position + (Vector3.forward * .5f) + (Vector3.up * .2f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
             go.GetComponent<RocketBehaviour>().speed += GameManager.instance.speed;
             lastShotFired = Time.time;
         }

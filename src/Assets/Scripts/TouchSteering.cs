@@ -30,9 +30,9 @@ public class TouchSteering : SingletonBehaviour<TouchSteering>
 
     private void Start()
     {
-        wheelCenter = (Vector2)(FindObjectOfType(typeof(UICamera)) as UICamera).GetComponent<Camera>().WorldToViewportPoint(steeringWheel.transform.position);
+        wheelCenter = (FindObjectOfType(typeof(UICamera)) as UICamera).GetComponent<Camera>().WorldToViewportPoint(steeringWheel.transform.position);
 
-        buttonSteering = PlayerPrefs.GetInt("steering", 0) == 2 ? false : true;
+        buttonSteering = PlayerPrefs.GetInt("steering", 0) != 2;
     }
 
     private void Update()
@@ -83,7 +83,7 @@ public class TouchSteering : SingletonBehaviour<TouchSteering>
         }
         if (buttonSteering == false) {
             if (relativePosition.x < 0.6f && relativePosition.y < 0.6f && (steering == true)) {
-                desiredPosition = (Vector2)Vector3.Slerp(lastPosition, relativePosition - wheelCenter, Time.deltaTime * 4);
+                desiredPosition = Vector3.Slerp(lastPosition, relativePosition - wheelCenter, Time.deltaTime * 4);
 
                 direction = -(int)AngleDir(lastRelativePosition - wheelCenter, relativePosition - wheelCenter, Vector3.forward);
 

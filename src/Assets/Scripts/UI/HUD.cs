@@ -26,8 +26,7 @@ public class HUD : SingletonBehaviour<HUD>
 	void SetSpeed(float normalizedSpeed)
 	{
 		Vector3 temp = speedArrow.transform.localRotation.eulerAngles;
-		float f = -270*normalizedSpeed + 50;
-		temp.z = f;
+		temp.z = -270*normalizedSpeed + 50;
 
 		speedArrow.transform.localRotation = Quaternion.Euler (temp);
 	}

@@ -16,7 +16,7 @@ public class PanelMenu : SingletonBehaviour<PanelMenu>
 		
 		PlayerPrefs.SetInt ("steering", mode);
 
-		bool sound = PlayerPrefs.GetInt ("sound", 1) == 1 ? true : false;
+		bool sound = PlayerPrefs.GetInt ("sound", 1) == 1;
 
 		accelOn.SetActive (false);
 		buttonOn.SetActive (false);

@@ -36,7 +36,7 @@ public class SocialButtons : MonoBehaviour
 	void Vungle()
 	{
 		PlayerPrefs.SetString("lastvid",System.DateTime.Now.ToString("O"));
-		GetComponent<UIButton>().isEnabled=false;;
+		GetComponent<UIButton>().isEnabled=false;
 	}
 
 	public enum WatButton

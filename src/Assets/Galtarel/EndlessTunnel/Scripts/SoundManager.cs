@@ -16,7 +16,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
 
 	void Start()
 	{
-		sound = PlayerPrefs.GetInt("sound",1)==1?true:false;
+		sound = PlayerPrefs.GetInt("sound",1)==1;
 		coin.volume *= volume;
 		foreach(AudioSource a in hitSounds)
 			a.volume*=volume;

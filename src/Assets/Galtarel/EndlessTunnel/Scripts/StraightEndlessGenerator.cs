@@ -50,7 +50,7 @@ public class StraightEndlessGenerator : MonoBehaviour
 
 	void ShuffleSegments()
 	{
-		shuffledSegmentList = GnatMisc.RandomPermutation (segmentPrefabList) as Segment[];
+		shuffledSegmentList = GnatMisc.RandomPermutation (segmentPrefabList);
 	}
 	
 	#region Statics
