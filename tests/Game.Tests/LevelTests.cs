@@ -21,7 +21,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L1_TheCarDrivesTheEndlessRoadAndTheScoreGrows()
+	public void TheCarDrivesTheEndlessRoadAndTheScoreGrows()
 	{
 		var game = Level();
 		float z = Z;
@@ -62,7 +62,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L2_TouchButtonsTiltAndWheelSteer()
+	public void TouchButtonsTiltAndWheelSteer()
 	{
 		Level(steering: 1);
 		Player.Hold("left");
@@ -89,7 +89,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L3_CoinsArePickedUpWithTheirSoundAndChargeTheBonusBar()
+	public void CoinsArePickedUpWithTheirSoundAndChargeTheBonusBar()
 	{
 		var game = Level();
 		int coins = game.coins;
@@ -117,7 +117,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L4_ASideHitPushesTheCarAwayAndCostsAHeart()
+	public void ASideHitPushesTheCarAwayAndCostsAHeart()
 	{
 		var game = Level(car: 2);
 		float hp = game.playerHP;
@@ -146,7 +146,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L5_NitroSpeedsUpWidensTheViewAndDrainsTheGauge()
+	public void NitroSpeedsUpWidensTheViewAndDrainsTheGauge()
 	{
 		Level(prefs: () => PlayerPrefs.SetInt("ni", 1));
 		float fov = Camera.main.fieldOfView;
@@ -195,7 +195,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L6_RocketsDestroyWhatTheyHitAndTurretRocketsHurt()
+	public void RocketsDestroyWhatTheyHitAndTurretRocketsHurt()
 	{
 		var game = Level(car: 3);
 		var target = Place("Obstacle", new Vector3(0, 0, 8));
@@ -210,7 +210,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L7_AtNoHeartsTheRunEndsAndTheScoresAreSaved()
+	public void AtNoHeartsTheRunEndsAndTheScoresAreSaved()
 	{
 		var game = Level(prefs: () => PlayerPrefs.SetInt("tg", 50));
 		Die(game);
@@ -232,7 +232,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L8_PauseResumeRestartAndHome()
+	public void PauseResumeRestartAndHome()
 	{
 		var game = Level();
 		Press("pause");
@@ -251,7 +251,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L9_WithSoundOffNoGameSoundPlaysAndTheUiIsMuted()
+	public void WithSoundOffNoGameSoundPlaysAndTheUiIsMuted()
 	{
 		var game = Level(prefs: () => PlayerPrefs.SetInt("sound", 0));
 		Player.Wait(3);
@@ -266,7 +266,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L10_TheRoadBendsAndTheHudSitsInFrontOfTheCamera()
+	public void TheRoadBendsAndTheHudSitsInFrontOfTheCamera()
 	{
 		Level();
 		var curved = ((Material[])Resources.FindObjectsOfTypeAll(typeof(Material))).First(m => m.shader.name == "Custom/Curved lightmapped");

@@ -10,7 +10,7 @@ public class MenuTests
 	static bool Enabled(string name) => Player.Find(name).GetComponent<UIButton>().isEnabled;
 
 	[Fact]
-	public void M1_ButtonsOpenThePanelsAndHomeGoesBack()
+	public void ButtonsOpenThePanelsAndHomeGoesBack()
 	{
 		Menu();
 		Assert.True(Shown("menu"));
@@ -31,7 +31,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_DrivingModeButtonsSaveAndLightTheMode()
+	public void DrivingModeButtonsSaveAndLightTheMode()
 	{
 		Menu();
 		Press("accelerometer");
@@ -51,7 +51,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_CarChoiceUnlocksForCoinsAndPlayLoadsTheLevel()
+	public void CarChoiceUnlocksForCoinsAndPlayLoadsTheLevel()
 	{
 		Menu();
 		PlayerPrefs.SetInt("tg", 15000);
@@ -83,7 +83,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M4_UpgradesCostMoreEachLevelAndRaiseTheBars()
+	public void UpgradesCostMoreEachLevelAndRaiseTheBars()
 	{
 		Menu();
 		PlayerPrefs.SetInt("tg", 1500);
@@ -120,7 +120,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M5_PowerupsAreBoughtAtTheirPrices()
+	public void PowerupsAreBoughtAtTheirPrices()
 	{
 		Menu();
 		PlayerPrefs.SetInt("tg", 6000);
@@ -135,7 +135,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M6_UnpaidCoinPackGrantsNothingAndLogsTheFailure()
+	public void UnpaidCoinPackGrantsNothingAndLogsTheFailure()
 	{
 		Menu();
 		Press("play", "get cash");
@@ -171,7 +171,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M7_FreeCoinVideoPaysAndUsedButtonsAreDisabled()
+	public void FreeCoinVideoPaysAndUsedButtonsAreDisabled()
 	{
 		Menu();
 		Player.Load("main menu");
@@ -201,7 +201,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M8_GameOverShowsTheRunAndEveryThirdGameOffersAVideo()
+	public void GameOverShowsTheRunAndEveryThirdGameOffersAVideo()
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("hsc", 300);
@@ -220,7 +220,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M9_ShopSelectsBuysAndAcceptsCars()
+	public void ShopSelectsBuysAndAcceptsCars()
 	{
 		Menu();
 		Press("shop");
@@ -257,7 +257,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M10_MenuBendMaterialsChangeOverTime()
+	public void MenuBendMaterialsChangeOverTime()
 	{
 		Menu();
 		var bend = ((Material[])Resources.FindObjectsOfTypeAll(typeof(Material))).First(m => m.shader.name == "Custom/bend spec");
